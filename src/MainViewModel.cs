@@ -449,6 +449,12 @@ namespace launcher.MVVM.ViewModel
                 PlayerNickName = _gameSettingsModel.PlayerName;
 
                 initNewsList();
+                LeftNewsButton = new((o) =>
+                {
+                    newsIndex = newsIndex == 0 ? NewsList!.Count - 1 : newsIndex - 1;
+                    changeAnimations(newsIndex);
+                });
+                RightNewsButton = new((o) => changeAnimations(++newsIndex));
                 initServersList();
 
                 if (_launcherModel.launcher_ips.Length == 3)
@@ -547,10 +553,10 @@ namespace launcher.MVVM.ViewModel
                     }
                     if (button.Value.StartsWith("https") || button.Value.StartsWith("http"))
                     {
-                        Process.Start(button.Value);
+                        Process.Start(new ProcessStartInfo(button.Value) { UseShellExecute = true });
                     }
                     else
-                        Process.Start("https://" + button.Value);
+                        Process.Start(new ProcessStartInfo("https://" + button.Value) { UseShellExecute = true });
                 }));
             }
 
@@ -892,9 +898,12 @@ namespace launcher.MVVM.ViewModel
 
         private void showError(string error)
         {
-            CustomErrorsWindow w = new(error);
-            w.Owner = MainWindow.Instance;
-            w.ShowDialog();
+            Application.Current.Dispatcher.InvokeAsync(() =>
+            {
+                CustomErrorsWindow w = new(error);
+                w.Owner = MainWindow.Instance;
+                w.ShowDialog();
+            });
         }
 
         private async void startGame(E_GameType gameType)

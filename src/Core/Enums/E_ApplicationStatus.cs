@@ -1,0 +1,23 @@
+namespace launcher.Core.Enums
+{
+    internal enum E_ApplicationStatus
+    {
+        eGameReadyToPlay,
+        eGameDownloading,
+        eGameFilesChecking,
+        eGameHashChecking,
+        eGameHashError,
+        eNeedUpdateGame,
+        eNeedGameBypass,
+        eGameBypassDownloading,
+        eGameUpdateDownloading,
+        eGameUnzipping,
+        eByPassUnzipping,
+        eGameNickname,
+        eEmptyServerID,
+        eGamePathError,
+        eGameNotFoundError,
+        eGameBypassFilesError,
+        eAppError
+    }
+}
