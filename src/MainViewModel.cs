@@ -472,7 +472,7 @@ namespace launcher.MVVM.ViewModel
                     ServerID = 0;
                 }
 
-                MainButtonCommand = new((o) =>
+                MainButtonCommand = new(async (o) =>
                 {
                     _gameSettingsModel = GameSettingsModel.getGameSettings();
                     if (!File.Exists(_gameSettingsModel.GamePath + @"/gta_sa.exe") || (!_gameSettingsModel.IsGameDownloaded && _gameSettingsModel.GamePath != ""))
@@ -492,7 +492,7 @@ namespace launcher.MVVM.ViewModel
                                 {
                                     Directory.CreateDirectory(_gameSettingsModel.GamePath);
                                 }
-                                installGame();
+                                await installGame();
                             }
                         }
                         catch
@@ -615,7 +615,7 @@ namespace launcher.MVVM.ViewModel
                 AppStatus = E_ApplicationStatus.eGameUnzipping;
                 try
                 {
-                    Task.Run(async () =>
+                    await Task.Run(async () =>
                     {
                         Logger.WriteLog("Загрузка игры завершена, начинаем распаковку", "download_completed");
                         await unzipGameFiles("game.zip");
@@ -710,13 +710,13 @@ namespace launcher.MVVM.ViewModel
                     Logger.WriteLog("Стартовала распаковка файлов", nameof(unzipGameFiles));
                     using (ZipArchive archive = ZipFile.OpenRead(_gameSettingsModel.GamePath + "/" + filename))
                     {
-                        archive.ExtractToDirectory(_gameSettingsModel.GamePath);
+                        archive.ExtractToDirectory(_gameSettingsModel.GamePath, true);
                     }
                 });
             }
             catch (Exception e)
             {
-                if (!File.Exists("game.zip") || !File.Exists("bypass.zip"))
+                if (!File.Exists(_gameSettingsModel.GamePath + "/" + filename))
                 {
                     showError(ErrorCodes.E_GAME_FILES + e.Message);
                 }
@@ -724,6 +724,7 @@ namespace launcher.MVVM.ViewModel
                     showError(ErrorCodes.E_UNZIP_CRASH);
 
                 Logger.WriteLog("Ошибка распаковки", "files_unzip");
+                throw;
             }
         }
         private void addEffect(MainWindow win)
@@ -759,16 +760,17 @@ namespace launcher.MVVM.ViewModel
                 CurrentNews = NewsList[newsIndex];
             }
         }
-        private void changeAnimations(int index)
+        private async void changeAnimations(int index)
         {
             var storyboard = MainView.Instance.FindResource("ChangeItemsBegin") as Storyboard;
             Storyboard.SetTarget(storyboard ?? throw new InvalidOperationException("changeitemsbegin"), MainView.Instance.NewsGrid);
+            storyboard.Completed -= Storyboard_Completed;
             storyboard.Completed += Storyboard_Completed;
             storyboard.Begin();
             if (index == NewsList.Count)
             {
                 newsIndex = index = 0;
-                Task.Delay(300);
+                await Task.Delay(300);
                 CurrentNews = NewsList[index];
             }
             else
@@ -871,13 +873,13 @@ namespace launcher.MVVM.ViewModel
             DownloadingFileSize = $"{e.BytesReceived / 1024 / 1024} Мб из {e.TotalBytesToReceive / 1024 / 1024} Мб";
 
         }
-        private void Bypass_DownloadCompleted(object? sender, AsyncCompletedEventArgs e)
+        private async void Bypass_DownloadCompleted(object? sender, AsyncCompletedEventArgs e)
         {
             DownloadingFileName = "Файл: bypass.zip скачан";
             AppStatus = E_ApplicationStatus.eByPassUnzipping;
             try
             {
-                Task.Run(async () =>
+                await Task.Run(async () =>
                 {
                     Logger.WriteLog("Распаковка bypass", "bypass_unzip");
                     await unzipGameFiles("bypass.zip");
