@@ -808,12 +808,11 @@ namespace launcher.MVVM.ViewModel
             {
                 if (_launcherModel.launcher_ips[i] != null || _launcherModel.launcher_ips.Length != 0)
                 {
-                    ServerPlateViewModel temp = (new ServerPlateViewModel(_launcherModel.launcher_ips[i].Split(':')[0], ushort.Parse(_launcherModel.launcher_ips[i].Split(':')[1]))
+                    ServersList.Add(new ServerPlateViewModel(_launcherModel.launcher_ips[i].Split(':')[0], ushort.Parse(_launcherModel.launcher_ips[i].Split(':')[1]))
                     {
                         ServerLogoText = _launcherModel.launcher_logo == null || _launcherModel.launcher_logo == string.Empty || _launcherModel.launcher_logo.Length == 0 ? "/assets/icon.ico" : _launcherModel.launcher_logo,
                         ServerID = i
                     });
-                    ServersList.Add(temp);
                 }
             }
             try
