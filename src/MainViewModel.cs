@@ -929,7 +929,7 @@ namespace launcher.MVVM.ViewModel
             catch
             {
                 showError(ErrorCodes.E_SERVER_IP);
-                Logger.WriteLog(ErrorCodes.E_SERVER_IP ?? "", "ip_parsing");
+                Logger.WriteLog(ErrorCodes.E_SERVER_IP, "ip_parsing");
                 return;
             }
 
@@ -995,7 +995,7 @@ namespace launcher.MVVM.ViewModel
                     }
                     catch
                     {
-                        showError(Core.ErrorCodes.E_GAME_TYPE + "gtacr7");
+                        showError(ErrorCodes.E_GAME_TYPE + "gtacr7");
                         Logger.WriteLog("[error] gta_cr7.exe", "gta_cr7");
                     }
                     break;
@@ -1020,12 +1020,12 @@ namespace launcher.MVVM.ViewModel
                         try
                         {
                             Registry.SetValue("HKEY_CURRENT_USER\\Software\\SAMP", "gta_sa_exe", _gameSettingsModel.GamePath + @"\starter.exe");
-                            Process.Start(_gameSettingsModel.GamePath + @"\starter.exe", " -n " + PlayerNickName + " -h " + gameServerIP + " -p " + gameServerPort.ToString() + " -g " + ((int)1).ToString());
+                            Process.Start(_gameSettingsModel.GamePath + @"\starter.exe", " -n " + PlayerNickName + " -h " + gameServerIP + " -p " + gameServerPort.ToString() + " -g " + 1.ToString());
                             Logger.WriteLog($"Игра запущена:{gameType}", "gta_rmr_start");
                         }
                         catch
                         {
-                            showError(Core.ErrorCodes.E_GAME_TYPE + "gtarmr");
+                            showError(ErrorCodes.E_GAME_TYPE + "gtarmr");
                         }
                     }
 
@@ -1065,12 +1065,12 @@ namespace launcher.MVVM.ViewModel
                         try
                         {
                             Registry.SetValue(@"HKEY_CURRENT_USER\Software\SAMP", "gta_sa_exe", _gameSettingsModel.GamePath + @"\starter.exe");
-                            Process.Start(_gameSettingsModel.GamePath + @"\starter.exe", " -n " + PlayerNickName + " -h " + gameServerIP + " -p " + gameServerPort.ToString() + " -g " + ((int)2).ToString());
+                            Process.Start(_gameSettingsModel.GamePath + @"\starter.exe", " -n " + PlayerNickName + " -h " + gameServerIP + " -p " + gameServerPort.ToString() + " -g " + 2.ToString());
                             Logger.WriteLog($"Игра запущена:{gameType}", "gta_az_start");
                         }
                         catch
                         {
-                            showError(Core.ErrorCodes.E_GAME_TYPE + "gtaaz");
+                            showError(ErrorCodes.E_GAME_TYPE + "gtaaz");
                             Logger.WriteLog("Ошибка " + ErrorCodes.E_GAME_TYPE, "gta_az");
                         }
                     }
