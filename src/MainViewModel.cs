@@ -622,7 +622,7 @@ namespace launcher.MVVM.ViewModel
                         File.Delete(_gameSettingsModel.GamePath + "/game.zip");
                         _gameSettingsModel.IsGameDownloaded = true;
                         GameSettingsModel.saveGameSettings(_gameSettingsModel);
-                        if (_launcherModel.launcher_game == 3 || _launcherModel.launcher_game == 4)
+                        if (_launcherModel.launcher_game == (int)E_GameType.eGTARmr || _launcherModel.launcher_game == (int)E_GameType.eGTAAz)
                         {
                             Logger.WriteLog("Проверка типа игры(rmr||az)", "game_type_checking");
                             AppStatus = E_ApplicationStatus.eGameReadyToPlay;
@@ -675,7 +675,7 @@ namespace launcher.MVVM.ViewModel
                     File.Delete(_gameSettingsModel.GamePath + "/game.zip");
                     _gameSettingsModel.IsGameDownloaded = true;
                     GameSettingsModel.saveGameSettings(_gameSettingsModel);
-                    if (_launcherModel.launcher_game == 3 || _launcherModel.launcher_game == 4)
+                    if (_launcherModel.launcher_game == (int)E_GameType.eGTARmr || _launcherModel.launcher_game == (int)E_GameType.eGTAAz)
                     {
                         Logger.WriteLog("Проверка типа игры(rmr||az)", "game_type_checking");
                         if (!isFileExists(_gameSettingsModel.GamePath, "starter.exe") || !isFileExists(_gameSettingsModel.GamePath, "mz_samp.dll"))
