@@ -907,8 +907,8 @@ namespace launcher.MVVM.ViewModel
             });
         }
 
-        private async void startGame(E_GameType gameType)
         #region starting game
+        private async void startGame(E_GameType gameType)
         {
             string gameServerIP = "";
             ushort gameServerPort = 0;
